@@ -89,6 +89,11 @@ public class MenuScript : MonoBehaviour
         {
             buttonManager.OnButtonUp();    
         }
+        
+        if(Input.GetKeyDown(KeyCode.Escape) && !GameCommunication.paused)
+        {
+            GameCommunication.CallGamePause();
+        }
     }
 
     public void SetLifes(int lifes)
@@ -252,6 +257,14 @@ public class MenuScript : MonoBehaviour
             Application.OpenURL("http://credits.example/video");
         }
         else if(col == ExitButtonCollider)
+        {
+            Application.Quit();
+        }
+        else if(col == pauseResume)
+        {
+            GameCommunication.CallGameUnpause();
+        }
+        else if(col == pauseExit)
         {
             Application.Quit();
         }

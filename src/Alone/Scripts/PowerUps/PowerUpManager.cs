@@ -116,7 +116,7 @@ public class PowerUpManager : MonoBehaviour
 		// player can\'t get points in obstacle (random was sometimes generating new point is obstacle, so we must check it)
         int index = NextPositionIndex ();
         Vector3 checkVector = spawnPositions[index].position;
-        checkVector.y = -10;
+        checkVector.z = -10;
         var hit = Physics2D.Raycast(checkVector,Vector3.forward, 1000, 1 << LayerMask.NameToLayer("Obstacle"));
         
         if(hit.collider != null)
