@@ -31,10 +31,7 @@ public static class Scene
         enemy.collisionForce = 5f;
         enemy.fireDelay = 1f;
         enemy.myRenderer = enemyObject.renderer;
-        enemy.back = Make("Back", enemyObject.transform, 0f, 0f).transform;
-        enemy.back.rotation = Facing();
-        enemy.bulletSpawner = Make("BulletSpawner", enemy.back, 0f, 0f).transform;
-        enemy.bulletSpawner.localPosition = new Vector3(0f, 0f, 1.2f);
+        enemy.back = Back(enemyObject, out enemy.bulletSpawner);
         enemy.bulletPrefab = bullet.transform;
         enemy.dieAnim = enemyDeath.transform;
         enemy.animController = Character(enemyObject, false);
@@ -80,10 +77,7 @@ public static class Scene
         hero.shadowRenderer = Sprite("Shadow", heroObject.transform, 0f, -0.3f);
         hero.shadowRenderer.gameObject.AddComponent<SetClasicRotation>();
         hero.myRenderer.enabled = hero.weaponRenderer.enabled = hero.shadowRenderer.enabled = false;
-        hero.back = Make("Back", heroObject.transform, 0f, 0f).transform;
-        hero.back.rotation = Facing();
-        hero.bulletSpawner = Make("BulletSpawner", hero.back, 0f, 0f).transform;
-        hero.bulletSpawner.localPosition = new Vector3(0f, 0f, 1.2f);
+        hero.back = Back(heroObject, out hero.bulletSpawner);
         hero.bulletPrefab = bullet.transform;
         hero.dieAnimation = heroDeath.transform;
         hero.animController = Character(heroObject, true);
@@ -300,9 +294,13 @@ public static class Scene
     }
 
     // the back turns the bullet spawner about the character; it starts facing down the screen
-    static Quaternion Facing()
+    static Transform Back(GameObject character, out Transform bulletSpawner)
     {
-        return Quaternion.LookRotation(new Vector3(0f, -1f, 0f), Vector3.forward);
+        Transform back = Make("Back", character.transform, 0f, 0f).transform;
+        back.rotation = Quaternion.LookRotation(new Vector3(0f, -1f, 0f), Vector3.forward);
+        bulletSpawner = Make("BulletSpawner", back, 0f, 0f).transform;
+        bulletSpawner.localPosition = new Vector3(0f, 0f, 1.2f);
+        return back;
     }
 
     static AnimationController Character(GameObject go, bool player)

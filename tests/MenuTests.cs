@@ -50,6 +50,10 @@ public class MenuTests : GameTest
         Near(y, play.position.y, 0.15f);
         Run("mouse 0 0", "wait 0.1");
         Assert.False(playScript.outline.enabled);
+        Wait(1.3f);
+        float paused = play.position.y;
+        Wait(0.2f);
+        Assert.True(play.position.y > paused);
 
         Transform credits = Program.Find("Credits").transform;
         Run("point Credits", "press left", "wait 0.5");
@@ -86,7 +90,7 @@ public class MenuTests : GameTest
     {
         Click("Play");
         GameController.instance.enemiesKilled = 3;
-        GameCommunication.CallGameEnd();
+        hero.LoseLive(6);
         Wait(5.1f);
         Click("Play Again");
         Assert.False(menu.gameoverMenu.activeInHierarchy);

@@ -141,7 +141,6 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default,
-        Once,
         Loop
     }
 
@@ -150,15 +149,12 @@ namespace UnityEngine
         public int layer;
         public WrapMode wrapMode;
         public float weight;
-        public bool enabled;
     }
 
     // the states by clip name, without playing anything
     public class Animation : Component
     {
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-
-        public bool isPlaying { get; private set; }
 
         public AnimationState this[string name]
         {
@@ -172,12 +168,10 @@ namespace UnityEngine
 
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Blend(string animation)
         {
-            this[animation].enabled = true;
             this[animation].weight = 1f;
         }
     }

@@ -164,8 +164,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
     public struct Bounds
@@ -201,11 +199,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random generator = new System.Random();
-
-        public static int seed
-        {
-            set { generator = new System.Random(value); }
-        }
 
         // max is left out for whole numbers, as in Unity
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
