@@ -59,9 +59,7 @@ namespace UnityEngine
         {
             loaded = true;
             foreach (GameObject go in objects.ToArray())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components.ToArray())
-                        Wake(c);
+                Wake(go);
         }
 
         public static void Step()
@@ -94,6 +92,14 @@ namespace UnityEngine
                     yield return go;
         }
 
+        // Awake on first activation, then OnEnable, to each script of a live object
+        static void Wake(GameObject go)
+        {
+            if (Live(go))
+                foreach (Component c in go.components.ToArray())
+                    Wake(c);
+        }
+
         internal static void Wake(Component c)
         {
             MonoBehaviour b = c as MonoBehaviour;
@@ -111,16 +117,15 @@ namespace UnityEngine
         {
             if (!loaded || go.asset)
                 return;
-            foreach (Component c in go.components.ToArray())
-            {
-                if (active)
-                    Wake(c);
-                else if (c is MonoBehaviour)
-                {
-                    Send(c, "OnDisable");
-                    coroutines.ForEach(r => r.done |= r.owner == c);
-                }
-            }
+            if (active)
+                Wake(go);
+            else
+                foreach (Component c in go.components.ToArray())
+                    if (c is MonoBehaviour)
+                    {
+                        Send(c, "OnDisable");
+                        coroutines.ForEach(r => r.done |= r.owner == c);
+                    }
         }
 
         static void Tick(string message)
@@ -306,9 +311,7 @@ namespace UnityEngine
                 clone.transform.localRotation = rotation.Value;
             }
             foreach (GameObject go in Hierarchy(clone))
-                if (Live(go))
-                    foreach (Component c in go.components.ToArray())
-                        Wake(c);
+                Wake(go);
             return map[original];
         }
 
