@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +38,17 @@ public class MenuTests : GameTest
         Assert.True(fade.iconsMaterial.color.a > 0f);
         Wait(3f);
         Assert.True(fade.iconsMaterial.color.a <= 0f && fade.textsMaterial.color.a <= 0f && fade.powerUpsTextMaterial.color.a <= 0f);
+    }
+
+    [Fact]
+    public void DestroyedScriptsLeaveTheGameEvents()
+    {
+        Click("Play");
+        foreach (Transform root in All<Transform>().Where(t => t.parent == null))
+            Object.Destroy(root.gameObject);
+        Wait(0.1f);
+        foreach (FieldInfo field in typeof(GameCommunication).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            Assert.Null(field.GetValue(null));
     }
 
     [Fact]
@@ -83,6 +96,12 @@ public class MenuTests : GameTest
         Assert.True(sound.state);
         Assert.True(SoundManager.instance.musicMenu.isPlaying);
         Assert.True(menu.soundOn.enabled && !menu.soundOff.enabled);
+
+        Click("Sound");
+        Click("Play");
+        Assert.False(SoundManager.instance.music.isPlaying);
+        GameCommunication.CallGameEnd();
+        Assert.False(SoundManager.instance.musicMenu.isPlaying);
     }
 
     [Fact]

@@ -80,7 +80,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void SpawnNeverRepeatsTheLastPosition()
+    public void SpawnNeverRepeatsTheLastPositionUnlessItIsTheOnlyOne()
     {
         ObstacleSpawner spawner = All<ObstacleSpawner>().First(s => s.enemy != null);
         Vector3 last = Vector3.zero;
@@ -91,6 +91,12 @@ public class WorldTests : GameTest
             Assert.NotEqual(last, enemy.transform.position);
             last = enemy.transform.position;
         }
+
+        spawner.spawnPositions.RemoveRange(1, spawner.spawnPositions.Count - 1);
+        int before = All<Enemy>().Count(e => e.transform.position.Equals(spawner.spawnPositions[0].position));
+        spawner.Spawn();
+        spawner.Spawn();
+        Assert.Equal(before + 2, All<Enemy>().Count(e => e.transform.position.Equals(spawner.spawnPositions[0].position)));
     }
 
     [Fact]
@@ -108,7 +114,12 @@ public class WorldTests : GameTest
         manager.Spawn();
         BonusCoin powerUp = All<BonusCoin>().Single();
         Assert.Contains(manager.spawnPositions, p => Vector3.Distance(p.position, powerUp.transform.position) < 0.001f);
-        WaitFor(() => All<BonusCoin>().Length > 1, 16.5f);
+
+        manager.spawnPositions.RemoveRange(1, manager.spawnPositions.Count - 1);
+        manager.Spawn();
+        manager.Spawn();
+        Assert.Equal(3, All<BonusCoin>().Length);
+        WaitFor(() => All<BonusCoin>().Length > 3, 16.5f);
     }
 
     [Fact]

@@ -30,6 +30,11 @@ public class FadeOut : MonoBehaviour {
         GameCommunication.GameStart += HandleGameStart;
     }
 
+    void OnDestroy()
+    {
+        GameCommunication.GameStart -= HandleGameStart;
+    }
+
     void FixedUpdate()
     {
         if (startIconFade)

@@ -19,6 +19,12 @@ public class BackCheck : MonoBehaviour {
         GameCommunication.GameEnd += GameCommunication_GameEnd;
     }
 
+    void OnDestroy()
+    {
+        GameCommunication.GameStart -= GameCommunication_GameStart;
+        GameCommunication.GameEnd -= GameCommunication_GameEnd;
+    }
+
     void GameCommunication_GameEnd()
     {
         renderer.sharedMaterial.mainTexture = off;

@@ -82,6 +82,12 @@ public class GameController : MonoBehaviour {
         GameCommunication.GameEnd += GameEnd;
 	}
 
+	void OnDestroy()
+	{
+        GameCommunication.GameStart -= Restart;
+        GameCommunication.GameEnd -= GameEnd;
+	}
+
     // Use this for initialization
 	void Start () {
 	}

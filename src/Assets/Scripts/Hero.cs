@@ -31,6 +31,11 @@ public class Hero : MonoBehaviour {
     GameCommunication.GameStart += GameCommunication_GameStart;
   }
 
+  void OnDestroy () {
+    GameCommunication.GameEnd -= GameCommunication_GameEnd;
+    GameCommunication.GameStart -= GameCommunication_GameStart;
+  }
+
   void GameCommunication_GameEnd ()
   {
     weaponRenderer.enabled = false;

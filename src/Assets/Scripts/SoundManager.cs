@@ -168,7 +168,7 @@ public class SoundManager : MonoBehaviour {
   }
 
   void PlayMenuMusic () {
-    if (music) {
+    if (musicON) {
       musicMenu.Play();
     }
 
@@ -176,7 +176,7 @@ public class SoundManager : MonoBehaviour {
   }
 
   void PlayGameMusic () {
-    if (music) {
+    if (musicON) {
       music.Play();
     }
 
@@ -186,6 +186,11 @@ public class SoundManager : MonoBehaviour {
   void Start () {
     GameCommunication.GameStart += PlayGameMusic;
     GameCommunication.GameEnd += PlayMenuMusic;
+  }
+
+  void OnDestroy () {
+    GameCommunication.GameStart -= PlayGameMusic;
+    GameCommunication.GameEnd -= PlayMenuMusic;
   }
 
   // Update is called once per frame

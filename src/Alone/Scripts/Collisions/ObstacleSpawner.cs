@@ -144,7 +144,7 @@ public class ObstacleSpawner : MonoBehaviour
         int index = Random.Range(0, spawnPositions.Count);
 
         //Check for use last index and re-get index
-        if (index == lastSpawnIndex)
+        if (index == lastSpawnIndex && spawnPositions.Count > 1)
             return NextPositionIndex();
 
         //Save last index

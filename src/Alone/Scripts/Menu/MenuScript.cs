@@ -71,6 +71,14 @@ public class MenuScript : MonoBehaviour
         iTween.FadeTo(dot, iTween.Hash("alpha", 1f, "time", 1f, "delay", 1.3f));
 	}
 
+    void OnDestroy()
+    {
+        GameCommunication.GameStart -= GameCommunication_GameStart;
+        GameCommunication.GamePause -= GamePaused;
+        GameCommunication.GameUnpause -= GameUnpaused;
+        GameCommunication.GameEnd -= GameOver;
+    }
+
     private void GameCommunication_GameStart()
     {
         hearthParent.gameObject.SetActive(true);
