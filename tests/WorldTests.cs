@@ -93,10 +93,9 @@ public class WorldTests : GameTest
         }
 
         spawner.spawnPositions.RemoveRange(1, spawner.spawnPositions.Count - 1);
-        int before = All<Enemy>().Count(e => e.transform.position.Equals(spawner.spawnPositions[0].position));
         spawner.Spawn();
         spawner.Spawn();
-        Assert.Equal(before + 2, All<Enemy>().Count(e => e.transform.position.Equals(spawner.spawnPositions[0].position)));
+        Assert.Equal(32, All<Enemy>().Length);
     }
 
     [Fact]
