@@ -56,10 +56,6 @@ public class Enemy : MonoBehaviour
         if (force.magnitude < 0.1f)
             force = Vector2.zero;
 
-        Vector2 target = Vector2.zero;
-
-        target = (CameraFollow.instance.camera.ScreenToWorldPoint(Input.mousePosition) - transform.position);
-
         //zatrzymanie przeciwnika do debugowania
         if (Input.GetKey(KeyCode.Space))
         {
@@ -92,7 +88,6 @@ public class Enemy : MonoBehaviour
     {
         if (collision.collider.gameObject.layer == LayerMask.NameToLayer("Bullet"))
         {
-            Vector2 dir = ((Vector2)transform.position - collision.contacts[0].point).normalized;
             animController.PlayHitAnim();
             currentHealth--;
             BloodSpawner.instance.SpawnNewBlood(transform);
@@ -104,7 +99,6 @@ public class Enemy : MonoBehaviour
         }
         else if (collision.collider.gameObject.layer == LayerMask.NameToLayer("Obstacle"))
         {
-            Vector2 dir = ((Vector2)transform.position - collision.contacts[0].point).normalized;
             animController.PlayHitAnim();
             SoundManager.instance.PlaySoundObstacleBump(transform.position);
             AddForce(((Vector2)transform.position - collision.contacts[0].point).normalized * collisionForce);

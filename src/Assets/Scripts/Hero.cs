@@ -71,16 +71,12 @@ public class Hero : MonoBehaviour {
     if (collision.collider.gameObject.layer == LayerMask.NameToLayer("Coin")) {
       GameController.instance.points += 1;
     } else if (collision.collider.gameObject.layer == LayerMask.NameToLayer("Bullet")) {
-      Vector2 direction = (Vector2)transform.position - collision.contacts[0].point;
-      direction.Normalize();
       LoseLive(1);
 
       BloodSpawner.instance.SpawnNewBlood(transform);
       SoundManager.instance.PlaySoundObstacleBump(transform.position);
       AddForce(((Vector2)transform.position - collision.contacts[0].point).normalized * collisionForce);
     }  else if (collision.collider.gameObject.layer == LayerMask.NameToLayer("Obstacle")) {
-    Vector2 direction = (Vector2)transform.position - collision.contacts[0].point;
-    direction.Normalize();
     SoundManager.instance.PlaySoundObstacleBump(transform.position);
     AddForce(((Vector2)transform.position - collision.contacts[0].point).normalized * collisionForce);
   }
