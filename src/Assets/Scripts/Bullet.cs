@@ -47,8 +47,8 @@ public class Bullet : MonoBehaviour {
             firstUpdate = false;
 
             SoundManager.instance.PlaySoundShoot(transform.position);
-            rigidbody2D.AddForce((Vector2)((transform.position - from).normalized * 
-                (force/2f + (force/2f) * dificoulty) * Mathf.Max(0.1f, BackCheck.instance.CheckMySpeedPercent(renderer))));
+            rigidbody2D.AddForce((transform.position - from).normalized * 
+                (force/2f + (force/2f) * dificoulty) * Mathf.Max(0.1f, BackCheck.instance.CheckMySpeedPercent(renderer)));
         }
 
         if (Vector2.Distance(GameController.instance.hero.transform.position, transform.position) > 25)

@@ -60,7 +60,7 @@ public class ObstacleSpawner : MonoBehaviour
 
         for (int i = 1; i < kSimpleShapeObstaclesCount; i++)
         {
-            obstacleToSpawn.Add((obstaclePath + i).ToString());
+            obstacleToSpawn.Add(obstaclePath + i);
         }
 
         maxDefaultTimeToNextSpawn = Random.Range(maxDefaultTimeToNextSpawn / 2, maxDefaultTimeToNextSpawn);

@@ -144,12 +144,12 @@ public class PowerUpManager : MonoBehaviour
         switch(powerUpType)
         {
             case PowerUpType.COIN:
-                SoundManager.instance.PlaySoundCollectPoint((Vector2)GameController.instance.hero.transform.position); 
+                SoundManager.instance.PlaySoundCollectPoint(GameController.instance.hero.transform.position); 
                 GameController.instance.dotsGathered++;
             break;
            
             case PowerUpType.HEALTH:
-                SoundManager.instance.PlaySoundCollectHearth((Vector2)GameController.instance.hero.transform.position);
+                SoundManager.instance.PlaySoundCollectHearth(GameController.instance.hero.transform.position);
                 
                 int diff = Mathf.RoundToInt(GameController.instance.hero.maxHealth - GameController.instance.hero.currentHealth);
                 if(diff > 1)
@@ -166,7 +166,7 @@ public class PowerUpManager : MonoBehaviour
                 break;
             
             case PowerUpType.UNLIMITED_DASH:
-                SoundManager.instance.PlaySoundHaHa((Vector2)GameController.instance.hero.transform.position);
+                SoundManager.instance.PlaySoundHaHa(GameController.instance.hero.transform.position);
                 GameController.instance.hero.dashDelay = newDashDelay;
                 timeToDashEnd = unlimitedDashDuration;
                 startUnlimitedDashCountdown = true;
@@ -174,7 +174,7 @@ public class PowerUpManager : MonoBehaviour
                 break;
            
             case PowerUpType.USE_THE_FORCE_LUKE:
-                SoundManager.instance.PlaySoundSwoosh((Vector2)GameController.instance.hero.transform.position);
+                SoundManager.instance.PlaySoundSwoosh(GameController.instance.hero.transform.position);
                 
                 List<ObjectSlower> slowers = new List<ObjectSlower>(FindObjectsOfType<ObjectSlower>());
 
