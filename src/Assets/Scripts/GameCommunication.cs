@@ -13,15 +13,15 @@ public class GameCommunication
 
     public static float GetDificulty()
     {
-        var a = Time.time - startTime;
-        float percent = (1 - Mathf.Min(((a) / 60f), 1));
+        var elapsed = Time.time - startTime;
+        float percent = (1 - Mathf.Min((elapsed / 60f), 1));
         return percent;
     }
 
     public static float GetSpawnDificulty()
     {
-        var a = Time.time - startTime;
-        float percent = (1 - Mathf.Min((Mathf.Max(0, a - 60) / 60f), 1));
+        var elapsed = Time.time - startTime;
+        float percent = (1 - Mathf.Min((Mathf.Max(0, elapsed - 60) / 60f), 1));
         return percent;
     }
 
