@@ -15,7 +15,7 @@ public class ObstacleManager : MonoBehaviour
     private void OnDisable()
     {
         GameCommunication.GameStart -= HandleGameStart;
-        GameCommunication.GameEnd -= HandleGameEnd;;
+        GameCommunication.GameEnd -= HandleGameEnd;
     }
     
     private void HandleGameStart()

@@ -184,7 +184,7 @@ public class MenuScript : MonoBehaviour
     {
         Time.timeScale = 0f;
         pauseMenu.SetActive(true);
-        Debug.Log("game\'s paused");
+        Debug.Log("game's paused");
     }
 
     private void GameUnpaused()
@@ -192,7 +192,7 @@ public class MenuScript : MonoBehaviour
         Time.timeScale = 1f;
         pauseMenu.SetActive(false);
         
-        Debug.Log("game\'s unpaused");
+        Debug.Log("game's unpaused");
     }
     
     // play button animation begins players flight.

@@ -113,7 +113,7 @@ public class PowerUpManager : MonoBehaviour
     /// 
 	
     public void Spawn(){
-		// player can\'t get points in obstacle (random was sometimes generating new point is obstacle, so we must check it)
+		// player can't get points in obstacle (random was sometimes generating new point is obstacle, so we must check it)
         int index = NextPositionIndex ();
         Vector3 checkVector = spawnPositions[index].position;
         checkVector.z = -10;
